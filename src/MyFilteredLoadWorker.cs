@@ -1,6 +1,7 @@
 #region Using
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Library.BasePanels;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Config;
@@ -100,8 +101,8 @@ namespace PELDEBEX.Client.Task.Components
                     Global.Global.LoginUserId, 
                     fromTimestamp));
 
-            // The three reads are appended without merging, so a task that is both assigned to and
-            // created by the user appears twice.
+            // The three reads are appended, so a task that is both assigned to and created by the
+            // user comes twice; it is kept once on return.
             if (ShowOthers) retVal.AddRange(
                 ServerProvider.Server.TaskDB.ReadAllFilteredCreatedByMe(
                     new List<Guid>(), 
@@ -121,7 +122,7 @@ namespace PELDEBEX.Client.Task.Components
                     fromTimestamp));
 
             //Now return
-            return retVal;
+            return retVal.DistinctBy(task => task.Id);
         }
     }
 }

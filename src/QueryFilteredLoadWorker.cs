@@ -287,11 +287,10 @@ namespace PELDEBEX.Client.Task.Components
                 input.Year == tomorrow.Year) return true;
 
             //Run a special check for the turn of the year
-            if(input.DayOfYear >= 365 && tomorrow.DayOfYear == 1 &&
-                input.Year == (tomorrow.Year - 1))
+            if(input.DayOfYear == 1 && tomorrow.DayOfYear == 1 &&
+                input.Year == tomorrow.Year)
             {
-                // Covers input on 31 Dec while tomorrow is 1 Jan. Day 365 also matches 30 Dec in a
-                // leap year.
+                // Covers input on 1 Jan while today is 31 Dec.
                 return true;
             }
 
@@ -319,12 +318,12 @@ namespace PELDEBEX.Client.Task.Components
             if (start1 == start2 &&
                 input.Year == tomorrow.Year) return true;
 
-            //Run a special check of 358 days, 28 dec, and the new year
-            if (start1 >= 358 && tomorrow.DayOfYear <= 7 &&
+            //Run a special check for a week that starts in December and runs into the new year
+            if (start1 == start2 + (DateTime.IsLeapYear(input.Year) ? 366 : 365) && tomorrow.DayOfYear <= 7 &&
                 input.Year == (tomorrow.Year - 1))
             {
-                // A week starting on or after day 358 can run past year end, so a date near 1 Jan
-                // a week from now still counts.
+                // The week of a date in early January a week from now can start in December, so
+                // the December days of that week still count.
                 return true;
             }
 

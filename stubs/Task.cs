@@ -10,6 +10,7 @@ namespace PELDEBEX.ServerCluster.Task
     /// </summary>
     public class Task
     {
+        public Guid Id { get; set; } = Guid.NewGuid();
         public string Subject { get; set; }
         public DateTime StartDate { get; set; }
         public DateTime EndDate { get; set; }
