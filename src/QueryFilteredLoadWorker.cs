@@ -306,21 +306,21 @@ namespace PELDEBEX.Client.Task.Components
         private bool IsNextWeek(DateTime input)
         {
             //Load a week from now
-            DateTime tomorrow = DateTime.UtcNow.AddDays(7);
+            DateTime weekFromNow = DateTime.UtcNow.AddDays(7);
 
             //Load both start days
-            int start1 = GetStartOfWeek(input);
+            int inputWeekStart = GetStartOfWeek(input);
             // Both dates reduce to a Sunday index so that any two days in the same
             // Sunday-to-Saturday week compare equal.
-            int start2 = GetStartOfWeek(tomorrow);
+            int nextWeekStart = GetStartOfWeek(weekFromNow);
 
             //Run a normal check
-            if (start1 == start2 &&
-                input.Year == tomorrow.Year) return true;
+            if (inputWeekStart == nextWeekStart &&
+                input.Year == weekFromNow.Year) return true;
 
             //Run a special check for a week that starts in December and runs into the new year
-            if (start1 == start2 + (DateTime.IsLeapYear(input.Year) ? 366 : 365) && tomorrow.DayOfYear <= 7 &&
-                input.Year == (tomorrow.Year - 1))
+            if (inputWeekStart == nextWeekStart + (DateTime.IsLeapYear(input.Year) ? 366 : 365) && weekFromNow.DayOfYear <= 7 &&
+                input.Year == (weekFromNow.Year - 1))
             {
                 // The week of a date in early January a week from now can start in December, so
                 // the December days of that week still count.
