@@ -137,10 +137,10 @@ namespace PELDEBEX.Client.Task.Components
                 {
                     // Each related id is looked up as a Client entity; ids whose item no longer
                     // loads are skipped.
-                    var @base = new EntityBase(EntityType.Client, guid);
+                    var company = new EntityBase(EntityType.Client, guid);
                     // The cast throws if the entity item is not a ContactItem; that falls to the
                     // catch and drops every linked task gathered so far.
-                    var companyItem = (ContactItem)Shared.CommonDB.GetEntityItem(@base);
+                    var companyItem = (ContactItem)Shared.CommonDB.GetEntityItem(company);
                     if (companyItem == null) continue;
 
                     //Now parse and get items
@@ -151,7 +151,7 @@ namespace PELDEBEX.Client.Task.Components
                                 filter.Priorities,
                                 filter.Statuses,
                                 filter.Users,
-                                @base,
+                                company,
                                 null);
                     // A task linked to both the contact and a company is not removed, so it can be
                     // listed twice.
