@@ -319,8 +319,8 @@ namespace PELDEBEX.Client.Task.Components
                 input.Year == weekFromNow.Year) return true;
 
             //Run a special check for a week that starts in December and runs into the new year
-            if (inputWeekStart == nextWeekStart + (DateTime.IsLeapYear(input.Year) ? 366 : 365) && weekFromNow.DayOfYear <= 7 &&
-                input.Year == (weekFromNow.Year - 1))
+            if (inputWeekStart == nextWeekStart + (DateTime.IsLeapYear(input.Year) ? 366 : 365) &&
+                weekFromNow.DayOfYear <= 7 && input.Year == (weekFromNow.Year - 1))
             {
                 // The week of a date in early January a week from now can start in December, so
                 // the December days of that week still count.
